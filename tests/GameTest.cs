@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -65,10 +64,5 @@ public abstract class GameTest : IDisposable
 			if (ball != null && ball.index == 0) return ball;
 		}
 		return null;
-	}
-
-	protected T Private<T>(string field)
-	{
-		return (T)typeof(Game).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game);
 	}
 }
