@@ -102,6 +102,7 @@ public class JobTests : GameTest
 		Start(7);
 		Host.Click("baseButton");
 		Until(() => Shows("Particle:0"), 30);
+		Assert.Equal("Glossy", GameObject.Find("Particle:0").GetComponent<MeshRenderer>().material.shader.name);
 		int score = Number("scoreLabel");
 		Assert.True(score > 0);
 		Assert.Equal(score, SecurityPlayerPrefs.GetInt("best", 0));

@@ -1,6 +1,9 @@
 // Stand-in for Unity's physics and renderer parts (UnityEngine), done plainly: bodies move by velocity under
 // gravity with drag, rest on non-trigger boxes under them, and send OnTriggerEnter once per entry into a trigger box.
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -111,14 +114,24 @@ namespace UnityEngine
 
 	public class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
+		// As in Unity, null unless the shader is built in or is one of the project's, under Resources.
+		public static Shader Find(string name)
+		{
+			string dir = Path.Combine(AppContext.BaseDirectory, "Resources");
+			bool found = name == "Standard" || Directory.Exists(dir) && Directory.GetFiles(dir, "*.shader", SearchOption.AllDirectories).Any(file => File.ReadAllText(file).StartsWith("Shader \"" + name + "\""));
+			return found ? new Shader { name = name } : null;
+		}
 	}
 
 	public class Material : Object
 	{
 		public Shader shader;
 		public Color color = Color.white;
-		public Material(Shader shader) { this.shader = shader; }
+		public Material(Shader shader)
+		{
+			if (shader == null) throw new ArgumentNullException("shader");
+			this.shader = shader;
+		}
 	}
 
 	public class MeshRenderer : Component

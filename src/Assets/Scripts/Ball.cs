@@ -47,7 +47,7 @@ public class Ball : MonoBehaviour
                     var particleObj = GameObject.CreatePrimitive(PrimitiveType.Cube);
                     particleObj.name = "Particle:" + i;
                     var r = particleObj.GetComponent<MeshRenderer>();
-                    r.material = new Material(Shader.Find (" Glossy"));
+                    r.material = new Material(Shader.Find ("Glossy"));
                     r.material.color = color;
                     particleObj.transform.localPosition = localPosition + new Vector3(Random.Range(-40f, 40f), Random.Range(-40f, 40f), Random.Range(-40f, 40f));
                     particleObj.transform.localScale = Vector3.one * Random.Range(3f, 10f);

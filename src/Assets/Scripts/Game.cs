@@ -1578,7 +1578,7 @@ public class Game : MonoBehaviour
 		GameObject floor = GameObject.CreatePrimitive(PrimitiveType.Cube);
 		floor.name = "Floor:" + i + ":" + j;
 		MeshRenderer meshRenderer = floor.GetComponent<MeshRenderer>();
-		meshRenderer.material = new Material(Shader.Find(" Glossy"));
+		meshRenderer.material = new Material(Shader.Find("Glossy"));
 		meshRenderer.material.color = GameData.getFloorColor(themeID);
 		floor.transform.localPosition = new Vector3(-(2 - j) * 100, -10, i * 100);
 		floor.transform.localScale = new Vector3(100, 20, 100);
@@ -1622,7 +1622,7 @@ public class Game : MonoBehaviour
 					GameObject block = GameObject.CreatePrimitive(PrimitiveType.Cube);
 					block.name = "Block:" + i + ":" + j;
 					meshRenderer = block.GetComponent<MeshRenderer>();
-					meshRenderer.material = new Material(Shader.Find(" Glossy"));
+					meshRenderer.material = new Material(Shader.Find("Glossy"));
 					meshRenderer.material.color = GameData.getBlockColor(themeID);
 					block.transform.localPosition = new Vector3(-(2 - j) * 100, 30, i * 100);
 					block.transform.localScale = new Vector3(98, 60, 98);
