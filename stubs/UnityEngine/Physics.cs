@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -114,12 +113,17 @@ namespace UnityEngine
 
 	public class Shader : Object
 	{
-		// As in Unity, null unless the shader is built in or is one of the project's, under Resources.
+		private static HashSet<string> names;
+
+		// As in Unity, null unless the shader is built in or is one of the project's, under Resources (read once).
 		public static Shader Find(string name)
 		{
-			string dir = Path.Combine(AppContext.BaseDirectory, "Resources");
-			bool found = name == "Standard" || Directory.Exists(dir) && Directory.GetFiles(dir, "*.shader", SearchOption.AllDirectories).Any(file => File.ReadAllText(file).StartsWith("Shader \"" + name + "\""));
-			return found ? new Shader { name = name } : null;
+			if (names == null) {
+				string dir = Path.Combine(AppContext.BaseDirectory, "Resources");
+				names = new HashSet<string> { "Standard" };
+				if (Directory.Exists(dir)) foreach (string file in Directory.GetFiles(dir, "*.shader", SearchOption.AllDirectories)) names.Add(File.ReadAllText(file).Split('"')[1]);
+			}
+			return names.Contains(name) ? new Shader { name = name } : null;
 		}
 	}
 
