@@ -1093,7 +1093,7 @@ public class Game : MonoBehaviour
 				});
 			}
 			else if (playCount >= 100) {
-				Social.ReportProgress ("YOUR_ACHIEVEMENT_ID_PLAY_1000", ((float)playCount / 1000.0f) * 100.0f, (bool success) => {
+				Social.ReportProgress ("YOUR_ACHIEVEMENT_ID_PLAY_1000", (playCount / 1000.0f) * 100.0f, (bool success) => {
 					if (success) {
 						Debug.Log ("Successfully reported achievement progress");
 					}
@@ -1119,7 +1119,7 @@ public class Game : MonoBehaviour
 				});
 			}
 			else if (playCount >= 10) {
-				Social.ReportProgress ("YOUR_ACHIEVEMENT_ID_PLAY_100", ((float)playCount / 100.0f) * 100.0f, (bool success) => {
+				Social.ReportProgress ("YOUR_ACHIEVEMENT_ID_PLAY_100", (playCount / 100.0f) * 100.0f, (bool success) => {
 					if (success) {
 						Debug.Log ("Successfully reported achievement progress");
 					}
@@ -1137,7 +1137,7 @@ public class Game : MonoBehaviour
 				});
 			}
 			else {
-				Social.ReportProgress ("YOUR_ACHIEVEMENT_ID_PLAY_10", ((float)playCount / 10.0f) * 100.0f, (bool success) => {
+				Social.ReportProgress ("YOUR_ACHIEVEMENT_ID_PLAY_10", (playCount / 10.0f) * 100.0f, (bool success) => {
 					if (success) {
 						Debug.Log ("Successfully reported achievement progress");
 					}
@@ -1921,7 +1921,7 @@ public class Game : MonoBehaviour
 		
 		for (int i = 0; i < ballList.Count; i ++) {
 			GameObject ballObj = (GameObject)ballList[i];
-			Ball ballScript = (Ball) ballObj.GetComponent<Ball>();
+			Ball ballScript = ballObj.GetComponent<Ball>();
 			ballScript.index = i;
 		}
 		ballCountLabel.GetComponent<Text>().text = "" + ballList.Count;
@@ -2435,7 +2435,7 @@ public class Game : MonoBehaviour
 
 		// scale
 		if (texture.width * 1.1f > W_WIDTH || texture.height * 1.1f > W_HEIGHT) {
-			float scale = 1 / Mathf.Max((float)texture.width * 1.1f / W_WIDTH, (float)texture.height * 1.1f / W_HEIGHT);
+			float scale = 1 / Mathf.Max(texture.width * 1.1f / W_WIDTH, texture.height * 1.1f / W_HEIGHT);
 			banner.transform.localScale = new Vector3(scale, scale, 1);
 		}
 		
@@ -2447,7 +2447,7 @@ public class Game : MonoBehaviour
 		imageCloseButton.SetNativeSize();
 		bannerCloseButtonButton.image = imageCloseButton;
 		
-		bannerCloseButton.transform.localPosition = new Vector3((float)(texture.width / 2 - 10), (float)(texture.height / 2 - 10), 0);
+		bannerCloseButton.transform.localPosition = new Vector3(texture.width / 2 - 10, texture.height / 2 - 10, 0);
 		bannerCloseButton.transform.SetParent(banner.transform, false);
 		bannerCloseButtonButton.onClick.AddListener (closeBanner);
 		
