@@ -236,8 +236,7 @@ public class Game : MonoBehaviour
 		initShopView();
 
 		// Unity Ad
-		string gameId = null;
-		gameId = androidGameId;
+		string gameId = androidGameId;
 
 		if (string.IsNullOrEmpty(gameId)) {
 			Debug.LogError("Failed to initialize Unity Ads. Game ID is null or empty.");
@@ -1771,8 +1770,8 @@ public class Game : MonoBehaviour
 	private void startMoreGame() {
 		isUseOneMoreLife = true;
 		
-		for (int i = 0; i < ballList.Count; i --, i ++) {
-			GameObject ball = (GameObject)ballList[i];
+		while (ballList.Count > 0) {
+			GameObject ball = (GameObject)ballList[0];
 			ballList.Remove(ball);
 			Destroy(ball);
 		}
