@@ -2280,7 +2280,7 @@ public class Game : MonoBehaviour
             schedules.Add("184|2018-06-17|Happy Father's Day!! Your dream will come true with BALLS 3D! ");
             schedules.Add("185|2018-11-22|Happy Thanksgiving! Come and play BALLS 3D!!");
 			foreach(System.Object obj in schedules) {
-				DateTime registDateTime;
+				DateTime scheduleDateTime;
 				string scheduleString = obj.ToString();
 				string[] scheduleArray = scheduleString.Split('|');
 				if (scheduleArray.Length != 3) {
@@ -2290,18 +2290,18 @@ public class Game : MonoBehaviour
 				int scheduleId = int.Parse(scheduleArray[0]);
 				if (scheduleArray[1].Contains("xxxx")) {
 					string scheduleYear = DateTime.Now.Year.ToString();
-					registDateTime = DateTime.Parse(scheduleArray[1].Replace("xxxx", scheduleYear)).AddHours(UnityEngine.Random.Range(12, 21));
-					if (registDateTime.DayOfYear < DateTime.Now.DayOfYear) {
-						registDateTime = registDateTime.AddYears(1);
+					scheduleDateTime = DateTime.Parse(scheduleArray[1].Replace("xxxx", scheduleYear)).AddHours(UnityEngine.Random.Range(12, 21));
+					if (scheduleDateTime.DayOfYear < DateTime.Now.DayOfYear) {
+						scheduleDateTime = scheduleDateTime.AddYears(1);
 					}
 				}
 				else {
-					registDateTime = DateTime.Parse(scheduleArray[1]).AddHours(UnityEngine.Random.Range(12, 21));
-					if (registDateTime < DateTime.Now) {
+					scheduleDateTime = DateTime.Parse(scheduleArray[1]).AddHours(UnityEngine.Random.Range(12, 21));
+					if (scheduleDateTime < DateTime.Now) {
 						continue;
 					}
 				}
-				Utilities.SendNotification(scheduleId, (long) (registDateTime - DateTime.UtcNow).TotalSeconds, PROJECT_NAME, scheduleTitle);
+				Utilities.SendNotification(scheduleId, (long) (scheduleDateTime - DateTime.UtcNow).TotalSeconds, PROJECT_NAME, scheduleTitle);
 			}
 
 		} else {
