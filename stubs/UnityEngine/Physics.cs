@@ -119,9 +119,8 @@ namespace UnityEngine
 		public static Shader Find(string name)
 		{
 			if (names == null) {
-				string dir = Path.Combine(AppContext.BaseDirectory, "Resources");
 				names = new HashSet<string> { "Standard" };
-				if (Directory.Exists(dir)) foreach (string file in Directory.GetFiles(dir, "*.shader", SearchOption.AllDirectories)) names.Add(File.ReadAllText(file).Split('"')[1]);
+				if (Directory.Exists(Resources.root)) foreach (string file in Directory.GetFiles(Resources.root, "*.shader", SearchOption.AllDirectories)) names.Add(File.ReadAllText(file).Split('"')[1]);
 			}
 			return names.Contains(name) ? new Shader { name = name } : null;
 		}

@@ -89,6 +89,7 @@ namespace UnityEngine
 	// loads the assets under Resources beside the build output, by path without extension
 	public static class Resources
 	{
+		internal static readonly string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 		private static Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
 		internal static void reset() { loaded = new Dictionary<string, Object>(); }
@@ -97,7 +98,7 @@ namespace UnityEngine
 		{
 			Object asset;
 			if (!loaded.TryGetValue(path, out asset)) {
-				string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path));
+				string dir = Path.Combine(root, Path.GetDirectoryName(path));
 				string[] files = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*") : new string[0];
 				if (files.Length == 0) return null;
 				string name = Path.GetFileName(path);
